@@ -1,0 +1,64 @@
+using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
+using ManicTime.Client.Tracker.Win.EventTracking.Publishers.ApplicationTracking.Handlers;
+using ManicTime.Client.Tracker.Win.EventTracking.Publishers.ApplicationTracking.Handlers.DocumentTracking;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using Finkit.ManicTime.Common.Win32.COM;
+
+namespace Plugins.AutoDeskInventor
+{
+    /// <summary>
+    /// No caching, so each lookup reads the document from the running application again.
+    /// </summary>
+    [DocumentRetreiver(DocumentCacheOption = DocumentCacheOption.None)]
+    public class InventorRetriever : DocumentRetreiverBase
+    {
+        private const uint RpcServerCallRetryLater = 0x8001010Au;
+
+        protected override bool CheckForProcess(ApplicationInfo application)
+        {
+            // The process name is compared without regard to case.
+            return String.Equals(application.ProcessName, "Inventor", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private DocumentInfo GetDocument()
+        {
+            DocumentInfo documentInfo = null;
+            dynamic activeSldWorks = null;
+
+            try
+            {
+                activeSldWorks = MarshalEx.GetActiveObject("Inventor.Application");
+                dynamic activeDocument = ReflectionDynamicWrapperExtension.AsDynamic(activeSldWorks).ActiveDocument;
+                dynamic invDoc = ReflectionDynamicWrapperExtension.AsDynamic(activeDocument).FullFileName;
+                // A null or empty path reports no document, and the finally block still runs.
+                if (string.IsNullOrEmpty(invDoc))
+                {
+                    return null;
+                }
+
+                documentInfo = new DocumentInfo();
+                // The group name is the bare file name; for example "C:\Work\Gear.iam" gives
+                // "Gear", while DocumentName keeps the full path.
+                documentInfo.DocumentGroupName = Path.GetFileNameWithoutExtension(invDoc);
+                documentInfo.DocumentName = invDoc;
+                documentInfo.DocumentType = "Assembly";
+            }
+            finally
+            {
+                // The object is released only if it was obtained, on success, early return or
+                // exception alike.
+                if (activeSldWorks != null)
+                {
+                    Marshal.ReleaseComObject(activeSldWorks);
+                }
+            }
+
+            return documentInfo;
+        }
+
+        private readonly Dictionary<string, DocumentInfo> _documentInfoDictionary = new Dictionary<string, DocumentInfo>();
+    }
+}
