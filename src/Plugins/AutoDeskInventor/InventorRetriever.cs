@@ -23,7 +23,7 @@ namespace Plugins.AutoDeskInventor
             return String.Equals(application.ProcessName, "Inventor", StringComparison.OrdinalIgnoreCase);
         }
 
-        private DocumentInfo GetDocument()
+        protected override DocumentInfo GetDocument()
         {
             DocumentInfo documentInfo = null;
             dynamic activeSldWorks = null;
