@@ -1,6 +1,7 @@
 // Stand-in for the host's COM helpers. There is no COM on this machine, so a program registers itself
 // under its ProgId in RunningObjects, and GetActiveObject hands out a runtime COM wrapper of a minimal
-// IUnknown for it, which Marshal.ReleaseComObject accepts as it does a real one.
+// IUnknown for it, which Marshal.ReleaseComObject accepts as it does a real one. The objects that the
+// program hands out through AsDynamic come as such COM objects too.
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
@@ -23,6 +24,11 @@ namespace Finkit.ManicTime.Common.Win32.COM
         // The program behind each COM object that GetActiveObject handed out.
         internal static readonly ConditionalWeakTable<object, object> Targets = new ConditionalWeakTable<object, object>();
 
+        /// <summary>
+        /// The COM objects handed out, in order.
+        /// </summary>
+        public static readonly List<object> HandedOut = new List<object>();
+
         private delegate int QueryInterfaceMethod(IntPtr self, ref Guid interfaceId, out IntPtr result);
 
         private delegate uint ReferenceMethod(IntPtr self);
@@ -40,6 +46,11 @@ namespace Finkit.ManicTime.Common.Win32.COM
             {
                 throw new COMException("Operation unavailable (0x800401E3)", MkEUnavailable);
             }
+            return Wrap(target);
+        }
+
+        internal static object Wrap(object target)
+        {
             // The object is its vtable pointer followed by its reference count.
             IntPtr unknown = Marshal.AllocHGlobal(2 * IntPtr.Size);
             Marshal.WriteIntPtr(unknown, VTable);
@@ -48,6 +59,7 @@ namespace Finkit.ManicTime.Common.Win32.COM
             // The wrapper holds its own reference now.
             Release(unknown);
             Targets.Add(comObject, target);
+            HandedOut.Add(comObject);
             return comObject;
         }
 
@@ -99,22 +111,30 @@ namespace Finkit.ManicTime.Common.Win32.COM
         public static dynamic AsDynamic(this object instance)
         {
             object target;
-            return new ReflectionDynamicWrapper(MarshalEx.Targets.TryGetValue(instance, out target) ? target : instance);
+            bool comObject = MarshalEx.Targets.TryGetValue(instance, out target);
+            return new ReflectionDynamicWrapper(comObject ? target : instance, comObject);
         }
 
         private class ReflectionDynamicWrapper : DynamicObject
         {
             private readonly object _instance;
+            private readonly bool _comObject;
 
-            public ReflectionDynamicWrapper(object instance)
+            public ReflectionDynamicWrapper(object instance, bool comObject)
             {
                 _instance = instance;
+                _comObject = comObject;
             }
 
             public override bool TryGetMember(GetMemberBinder binder, out object result)
             {
                 var property = _instance.GetType().GetProperty(binder.Name);
                 result = property?.GetValue(_instance, null);
+                // A COM program hands out its objects, though not its strings, as COM objects.
+                if (_comObject && result != null && !(result is string))
+                {
+                    result = MarshalEx.Wrap(result);
+                }
                 return property != null;
             }
         }
