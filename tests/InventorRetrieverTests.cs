@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Example;
+using Finkit.ManicTime.Common.Win32.COM;
 using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
 using Plugins.AutoDeskInventor;
 using Xunit;
@@ -41,11 +43,14 @@ namespace Plugins.AutoDeskInventor.Tests
         [Fact]
         public void ReportsTheActiveDocumentOfTheRunningInventor()
         {
+            int handedOut = MarshalEx.HandedOut.Count;
             var document = Lookup("Inventor", "/data/Gear.iam");
 
             Assert.Equal("Gear", document.DocumentGroupName);
             Assert.Equal("/data/Gear.iam", document.DocumentName);
             Assert.Equal("Assembly", document.DocumentType);
+            // The application and its active document are both released, so neither is left to release.
+            Assert.All(MarshalEx.HandedOut.Skip(handedOut), comObject => Assert.Equal(-1, Marshal.ReleaseComObject(comObject)));
         }
 
         [Fact]

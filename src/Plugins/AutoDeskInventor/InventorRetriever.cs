@@ -27,11 +27,12 @@ namespace Plugins.AutoDeskInventor
         {
             DocumentInfo documentInfo = null;
             dynamic activeSldWorks = null;
+            dynamic activeDocument = null;
 
             try
             {
                 activeSldWorks = MarshalEx.GetActiveObject("Inventor.Application");
-                dynamic activeDocument = ReflectionDynamicWrapperExtension.AsDynamic(activeSldWorks).ActiveDocument;
+                activeDocument = ReflectionDynamicWrapperExtension.AsDynamic(activeSldWorks).ActiveDocument;
                 dynamic invDoc = ReflectionDynamicWrapperExtension.AsDynamic(activeDocument).FullFileName;
                 // A null or empty path reports no document, and the finally block still runs.
                 if (string.IsNullOrEmpty(invDoc))
@@ -48,8 +49,12 @@ namespace Plugins.AutoDeskInventor
             }
             finally
             {
-                // The object is released only if it was obtained, on success, early return or
+                // Each object is released only if it was obtained, on success, early return or
                 // exception alike.
+                if (activeDocument != null)
+                {
+                    Marshal.ReleaseComObject(activeDocument);
+                }
                 if (activeSldWorks != null)
                 {
                     Marshal.ReleaseComObject(activeSldWorks);
