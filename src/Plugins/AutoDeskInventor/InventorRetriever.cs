@@ -26,16 +26,16 @@ namespace Plugins.AutoDeskInventor
         protected override DocumentInfo GetDocument()
         {
             DocumentInfo documentInfo = null;
-            dynamic activeSldWorks = null;
+            dynamic inventorApplication = null;
             dynamic activeDocument = null;
 
             try
             {
-                activeSldWorks = MarshalEx.GetActiveObject("Inventor.Application");
-                activeDocument = ReflectionDynamicWrapperExtension.AsDynamic(activeSldWorks).ActiveDocument;
-                dynamic invDoc = ReflectionDynamicWrapperExtension.AsDynamic(activeDocument).FullFileName;
+                inventorApplication = MarshalEx.GetActiveObject("Inventor.Application");
+                activeDocument = ReflectionDynamicWrapperExtension.AsDynamic(inventorApplication).ActiveDocument;
+                dynamic fullFileName = ReflectionDynamicWrapperExtension.AsDynamic(activeDocument).FullFileName;
                 // A null or empty path reports no document, and the finally block still runs.
-                if (string.IsNullOrEmpty(invDoc))
+                if (string.IsNullOrEmpty(fullFileName))
                 {
                     return null;
                 }
@@ -43,8 +43,8 @@ namespace Plugins.AutoDeskInventor
                 documentInfo = new DocumentInfo();
                 // The group name is the bare file name; for example "C:\Work\Gear.iam" gives
                 // "Gear", while DocumentName keeps the full path.
-                documentInfo.DocumentGroupName = Path.GetFileNameWithoutExtension(invDoc);
-                documentInfo.DocumentName = invDoc;
+                documentInfo.DocumentGroupName = Path.GetFileNameWithoutExtension(fullFileName);
+                documentInfo.DocumentName = fullFileName;
                 documentInfo.DocumentType = "Assembly";
             }
             finally
@@ -55,9 +55,9 @@ namespace Plugins.AutoDeskInventor
                 {
                     Marshal.ReleaseComObject(activeDocument);
                 }
-                if (activeSldWorks != null)
+                if (inventorApplication != null)
                 {
-                    Marshal.ReleaseComObject(activeSldWorks);
+                    Marshal.ReleaseComObject(inventorApplication);
                 }
             }
 
