@@ -36,7 +36,7 @@ internal class ResourceArrays
 		{
 			if (stream != null)
 			{
-				((IDisposable)stream).Dispose();
+				stream.Dispose();
 			}
 		}
 		return array;
