@@ -4,29 +4,29 @@ using System.Reflection;
 
 internal class ResourceArrays
 {
-	public static int GetInt(int A_0)
+	public static int GetInt(int index)
 	{
-		return ResourceArrays.ArrayStore.Instance.Ints[A_0];
+		return ResourceArrays.ArrayStore.Instance.Ints[index];
 	}
 
-	public static long GetLong(int A_0)
+	public static long GetLong(int index)
 	{
-		return ResourceArrays.ArrayStore.Instance.Longs[A_0];
+		return ResourceArrays.ArrayStore.Instance.Longs[index];
 	}
 
-	public static float GetFloat(int A_0)
+	public static float GetFloat(int index)
 	{
-		return ResourceArrays.ArrayStore.Instance.Floats[A_0];
+		return ResourceArrays.ArrayStore.Instance.Floats[index];
 	}
 
-	public static double GetDouble(int A_0)
+	public static double GetDouble(int index)
 	{
-		return ResourceArrays.ArrayStore.Instance.Doubles[A_0];
+		return ResourceArrays.ArrayStore.Instance.Doubles[index];
 	}
 
-	public static Array LoadArray(byte[] A_0)
+	public static Array LoadArray(byte[] data)
 	{
-		Stream stream = StreamUtil.dg(new MemoryStream(A_0));
+		Stream stream = StreamUtil.dg(new MemoryStream(data));
 		Array array;
 		try
 		{
@@ -110,124 +110,124 @@ internal class ResourceArrays
 			this.Load(stream);
 		}
 
-		private void Load(Stream A_0)
+		private void Load(Stream stream)
 		{
-			BinaryReader binaryReader = new BinaryReader(A_0);
+			BinaryReader binaryReader = new BinaryReader(stream);
 			// The counts are stored masked. A count that unmasks to zero or less leaves its array
 			// null, so the matching Get method then throws instead of returning a value.
-			int num = binaryReader.ReadInt32() ^ 1755101013;
-			if (num > 0)
+			int count = binaryReader.ReadInt32() ^ 1755101013;
+			if (count > 0)
 			{
-				this.Ints = new int[num];
+				this.Ints = new int[count];
 				// Each table is filled from its last index to its first, so the records in the
 				// resource are in reverse index order.
-				while (--num >= 0)
+				while (--count >= 0)
 				{
-					this.Ints[num] = binaryReader.ReadInt32() ^ 1223223925;
+					this.Ints[count] = binaryReader.ReadInt32() ^ 1223223925;
 				}
 			}
-			num = binaryReader.ReadInt32() ^ 2106714210;
-			if (num > 0)
+			count = binaryReader.ReadInt32() ^ 2106714210;
+			if (count > 0)
 			{
-				this.Longs = new long[num];
-				while (--num >= 0)
+				this.Longs = new long[count];
+				while (--count >= 0)
 				{
 					// The positive int constant widens with zero upper bits, so only the low 32
 					// bits of each long are unmasked.
-					this.Longs[num] = binaryReader.ReadInt64() ^ 1480076097;
+					this.Longs[count] = binaryReader.ReadInt64() ^ 1480076097;
 				}
 			}
-			num = binaryReader.ReadInt32() ^ 1362957429;
-			if (num > 0)
+			count = binaryReader.ReadInt32() ^ 1362957429;
+			if (count > 0)
 			{
-				this.Floats = new float[num];
-				while (--num >= 0)
+				this.Floats = new float[count];
+				while (--count >= 0)
 				{
 					// Float and double values are stored without a mask.
-					this.Floats[num] = binaryReader.ReadSingle();
+					this.Floats[count] = binaryReader.ReadSingle();
 				}
 			}
-			num = binaryReader.ReadInt32() ^ 1593237576;
-			if (num > 0)
+			count = binaryReader.ReadInt32() ^ 1593237576;
+			if (count > 0)
 			{
-				this.Doubles = new double[num];
-				while (--num >= 0)
+				this.Doubles = new double[count];
+				while (--count >= 0)
 				{
-					this.Doubles[num] = binaryReader.ReadDouble();
+					this.Doubles[count] = binaryReader.ReadDouble();
 				}
 			}
 		}
 
-		internal static Array ReadArray(Stream A_0)
+		internal static Array ReadArray(Stream stream)
 		{
-			BinaryReader binaryReader = new BinaryReader(A_0);
-			int num = binaryReader.ReadInt32() ^ 1306444574;
-			string text = binaryReader.ReadString();
-			byte b = binaryReader.ReadByte();
-			if (b == 1)
+			BinaryReader binaryReader = new BinaryReader(stream);
+			int count = binaryReader.ReadInt32() ^ 1306444574;
+			string typeName = binaryReader.ReadString();
+			byte typeCode = binaryReader.ReadByte();
+			if (typeCode == 1)
 			{
-				byte[] array2 = new byte[num];
-				binaryReader.Read(array2, 0, num);
-				return array2;
+				byte[] bytes = new byte[count];
+				binaryReader.Read(bytes, 0, count);
+				return bytes;
 			}
-			if (b == 2)
+			if (typeCode == 2)
 			{
 				// ReadChars counts decoded characters, not bytes, so multibyte text uses more of
-				// the stream than num.
-				return binaryReader.ReadChars(num);
+				// the stream than count.
+				return binaryReader.ReadChars(count);
 			}
 			// Type.GetType with true throws if the name stored in the resource does not resolve.
-			Array array = Array.CreateInstance(Type.GetType(text, true), num);
-			ArrayStore.FillValues(b, array, num, binaryReader);
+			Array array = Array.CreateInstance(Type.GetType(typeName, true), count);
+			ArrayStore.FillValues(typeCode, array, count, binaryReader);
 			return array;
 		}
 
-		private static void FillValues(byte A_0, Array A_1, int A_2, BinaryReader A_3)
+		private static void FillValues(byte typeCode, Array array, int count, BinaryReader binaryReader)
 		{
-			for (int index = 0; index < A_2; index++)
+			for (int index = 0; index < count; index++)
 			{
 				object value;
-				switch (A_0)
+				switch (typeCode)
 				{
 				case 3:
-					value = A_3.ReadBoolean();
+					value = binaryReader.ReadBoolean();
 					break;
 				case 4:
-					value = A_3.ReadDouble();
+					value = binaryReader.ReadDouble();
 					break;
 				case 5:
-					value = A_3.ReadInt16();
+					value = binaryReader.ReadInt16();
 					break;
 				case 6:
-					value = A_3.ReadInt32();
+					value = binaryReader.ReadInt32();
 					break;
 				case 7:
-					value = A_3.ReadInt64();
+					value = binaryReader.ReadInt64();
 					break;
 				case 8:
-					value = A_3.ReadSByte();
+					value = binaryReader.ReadSByte();
 					break;
 				case 9:
-					value = A_3.ReadSingle();
+					value = binaryReader.ReadSingle();
 					break;
 				case 10:
-					value = A_3.ReadUInt16();
+					value = binaryReader.ReadUInt16();
 					break;
 				case 11:
-					value = A_3.ReadUInt32();
+					value = binaryReader.ReadUInt32();
 					break;
 				case 12:
-					value = A_3.ReadUInt64();
+					value = binaryReader.ReadUInt64();
 					break;
 				case 13:
-					value = A_3.ReadDecimal();
+					value = binaryReader.ReadDecimal();
 					break;
 				default:
 					// Codes 1 and 2 are handled in ReadArray, so any other code not listed here is
 					// treated as a corrupt resource.
 					throw new InvalidOperationException();
 				}
-				A_1.SetValue(value, index);
+				array.SetValue(value, index);
 			}
 		}
 	}
